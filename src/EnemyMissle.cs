@@ -23,11 +23,13 @@ public class EnemyMissle : MonoBehaviour
         // gameOverEvent is static and outlives this object, so the listener must be removed in
         // OnDestroy.
         GameManager.gameOverEvent.AddListener(OnGameOver);
+        GameManager.explosionEvent.AddListener(OnExplosion);
 	}
 	
     void OnDestroy()
     {
         GameManager.gameOverEvent.RemoveListener(OnGameOver);
+        GameManager.explosionEvent.RemoveListener(OnExplosion);
     }
 
     void Update () 

@@ -28,6 +28,7 @@ public class EnemySpawner : MonoBehaviour
 
         GameManager.gameStartEvent.AddListener(OnGameStart);
         GameManager.gameOverEvent.AddListener(OnGameOver);
+        GameManager.timePauseEvent.AddListener(OnFreezeTime);
 
     }
 
@@ -35,6 +36,7 @@ public class EnemySpawner : MonoBehaviour
     {
         GameManager.gameStartEvent.RemoveListener(OnGameStart);
         GameManager.gameOverEvent.RemoveListener(OnGameOver);
+        GameManager.timePauseEvent.RemoveListener(OnFreezeTime);
 
     }
 

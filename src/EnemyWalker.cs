@@ -45,6 +45,7 @@ public class EnemyWalker : MonoBehaviour
         GameManager.gameStartEvent.AddListener(OnGameStart);
         GameManager.gameOverEvent.AddListener(OnGameOver);
         GameManager.explosionEvent.AddListener(OnExplosion);
+        GameManager.timePauseEvent.AddListener(OnFreezeTime);
 	}
 
     void OnDestroy()
@@ -52,6 +53,7 @@ public class EnemyWalker : MonoBehaviour
         GameManager.gameStartEvent.RemoveListener(OnGameStart);
         GameManager.gameOverEvent.RemoveListener(OnGameOver);
         GameManager.explosionEvent.RemoveListener(OnExplosion);
+        GameManager.timePauseEvent.RemoveListener(OnFreezeTime);
     }
 
     void Update()
