@@ -70,7 +70,6 @@ namespace UnityEngine
                 Object.Destroy(obj);
             }
             DestroyDue(float.MaxValue);
-            doomed.Clear();
             Time.time = 0f;
             fixedTime = 0f;
         }
