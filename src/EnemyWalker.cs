@@ -113,9 +113,9 @@ public class EnemyWalker : MonoBehaviour
                 GameObject explosion = Instantiate(explosionObj, transform.position, Quaternion.identity) as GameObject;
                 Destroy(explosion, 3f);
             }
-            // DOTween shake: 0.5 s, strength 0.1, vibrato 10, randomness 90, with snapping to
-            // integer values on.
-            Camera.main.DOShakePosition(0.5f, 0.1f, 10, 90f, true).SetEase(Ease.Linear);
+            // DOTween shake: 0.5 s, strength 0.1, vibrato 10, randomness 90, with snapping off,
+            // since snapping to integer values would round a 0.1 shake away.
+            Camera.main.DOShakePosition(0.5f, 0.1f, 10, 90f, false).SetEase(Ease.Linear);
             SoundManager.Instance.PlaySfx(explosionClip);
             // Sent to this object's own components; a receiver is optional.
             gameObject.SendMessage("SpawnLegacy", SendMessageOptions.DontRequireReceiver);
