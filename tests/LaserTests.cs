@@ -94,7 +94,8 @@ public class LaserTests
 
         bool horizontal = laserType == LaserType.Horizontal;
         float room = horizontal ? 5f : Scene.Right;
-        float[] row = Object.FindObjectsOfType<Laser>().Select(laser => horizontal ? laser.transform.position.y : laser.transform.position.x).ToArray();
+        float[] Row() => Object.FindObjectsOfType<Laser>().Select(laser => horizontal ? laser.transform.position.y : laser.transform.position.x).ToArray();
+        float[] row = Row();
         Assert.Equal(3, row.Length);
         Assert.All(Object.FindObjectsOfType<Laser>(), laser => Assert.Equal(-(horizontal ? Scene.Right : 5f) - 2f, horizontal ? laser.transform.position.x : laser.transform.position.y, 3));
         float last = row[2];
@@ -107,9 +108,9 @@ public class LaserTests
         Assert.InRange(row[0], 2f - room, room - 2f);
 
         Scene.Run(0.5f);
-        float[] moved = Object.FindObjectsOfType<Laser>().Select(laser => horizontal ? laser.transform.position.y : laser.transform.position.x).ToArray();
+        float[] moved = Row();
         Scene.Run(0.5f);
-        float[] after = Object.FindObjectsOfType<Laser>().Select(laser => horizontal ? laser.transform.position.y : laser.transform.position.x).ToArray();
+        float[] after = Row();
         for (int i = 0; i < row.Length; i++)
         {
             Assert.Equal(0.5f * toward, after[i] - moved[i], 2);
