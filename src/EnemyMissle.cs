@@ -45,7 +45,7 @@ public class EnemyMissle : MonoBehaviour
         // Moves along the local up axis; missiles spawned with identity rotation fly straight up
         // in world space.
         Vector2 movePos = transform.up * speed * Time.fixedDeltaTime;
-        movePos += (Vector2)rb2d.position;
+        movePos += rb2d.position;
         rb2d.MovePosition(movePos);
     }
 
@@ -66,7 +66,7 @@ public class EnemyMissle : MonoBehaviour
 
             if (explosionObj != null)
             {
-                GameObject explosion = Instantiate(explosionObj, transform.position, Quaternion.identity) as GameObject;
+                GameObject explosion = Instantiate(explosionObj, transform.position, Quaternion.identity);
                 Destroy(explosion, 3f);
             }
             SoundManager.Instance.PlaySfx(explosionClip);
@@ -87,7 +87,7 @@ public class EnemyMissle : MonoBehaviour
     {
         if (explosionObj != null)
         {
-            GameObject explosion = Instantiate(explosionObj, transform.position, Quaternion.identity) as GameObject;
+            GameObject explosion = Instantiate(explosionObj, transform.position, Quaternion.identity);
             Destroy(explosion, 3f);
         }
         SoundManager.Instance.PlaySfx(explosionClip);
@@ -99,7 +99,7 @@ public class EnemyMissle : MonoBehaviour
     {
         if (explosionObj != null)
         {
-            GameObject explosion = Instantiate(explosionObj, transform.position, Quaternion.identity) as GameObject;
+            GameObject explosion = Instantiate(explosionObj, transform.position, Quaternion.identity);
             Destroy(explosion, 3f);
         }
         SoundManager.Instance.PlaySfx(explosionClip);

@@ -110,7 +110,7 @@ public class EnemyWalker : MonoBehaviour
 
             if (explosionObj != null)
             {
-                GameObject explosion = Instantiate(explosionObj, transform.position, Quaternion.identity) as GameObject;
+                GameObject explosion = Instantiate(explosionObj, transform.position, Quaternion.identity);
                 Destroy(explosion, 3f);
             }
             // DOTween shake: 0.5 s, strength 0.1, vibrato 10, randomness 90, with snapping off,
@@ -141,7 +141,7 @@ public class EnemyWalker : MonoBehaviour
     {
         if (explosionObj != null)
         {
-            GameObject explosion = Instantiate(explosionObj, transform.position, Quaternion.identity) as GameObject;
+            GameObject explosion = Instantiate(explosionObj, transform.position, Quaternion.identity);
             Destroy(explosion, 3f);
         }
         SoundManager.Instance.PlaySfx(explosionClip);
@@ -153,7 +153,7 @@ public class EnemyWalker : MonoBehaviour
     {
         if (explosionObj != null)
         {
-            GameObject explosion = Instantiate(explosionObj, transform.position, Quaternion.identity) as GameObject;
+            GameObject explosion = Instantiate(explosionObj, transform.position, Quaternion.identity);
             Destroy(explosion, 3f);
         }
         SoundManager.Instance.PlaySfx(explosionClip);
