@@ -84,21 +84,18 @@ public class EnemySpawner : MonoBehaviour
 
                 // The int overload excludes the upper bound, so direction is 0 or 1.
                 int direction = Random.Range(0, 2);
-                Vector3 start;
                 var enemy = Instantiate(EnemyPrefab);
                 if (direction == 0)
                 {
                     // Both sides use the bottom edge plus 1, so enemies enter at ground height.
-                    start = new Vector3(bottomLeftPoint.x, bottomLeftPoint.y + 1f, 0f);
-                    enemy.transform.position = start;
+                    enemy.transform.position = new Vector3(bottomLeftPoint.x, bottomLeftPoint.y + 1f, 0f);
                     // DontRequireReceiver lets prefabs without SetDirection or SetSpeed still
                     // spawn.
                     enemy.SendMessage("SetDirection", Vector3.right, SendMessageOptions.DontRequireReceiver);
                 }
                 else
                 {
-                    start = new Vector3(topRightPoint.x, bottomLeftPoint.y + 1f, 0f);
-                    enemy.transform.position = start;
+                    enemy.transform.position = new Vector3(topRightPoint.x, bottomLeftPoint.y + 1f, 0f);
                     enemy.SendMessage("SetDirection", Vector3.left, SendMessageOptions.DontRequireReceiver);
                 }
 
